@@ -1,5 +1,3 @@
-using GGCTree;
-
 namespace GGCTree
 {
 	using System;
@@ -43,9 +41,6 @@ namespace GGCTree
 			//
 			// Required for Windows Form Designer support
 			//
-			components = null;
-			GDBG = null;
-
 			InitializeComponent();
 
 			this.dataTable1.Rows.Add(new object[] {"1", "2", "3", "4", "2"});
