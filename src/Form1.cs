@@ -29,7 +29,7 @@ namespace GGCTree
 
 		#region Class Data
 
-		private System.ComponentModel.Container components;
+		private System.ComponentModel.Container components = null;
 
 		private Syncfusion.Windows.Forms.Grid.GridDataBoundGrid GDBG;
 
