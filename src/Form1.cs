@@ -122,8 +122,8 @@ namespace GGCTree
 
 			gcGetDataBoundGrid.DataSource = _dataView;
 
-			GridHierarchyLevel thlSubbed = gcGetDataBoundGrid.Binder.AddRelation("Relation1");
-			thlSubbed.ShowHeaders = false;
+			GridHierarchyLevel childLevel = gcGetDataBoundGrid.Binder.AddRelation("Relation1");
+			childLevel.ShowHeaders = false;
 			gcGetDataBoundGrid.Binder.RootHierarchyLevel.ShowHeaders = true;
 		
 			gcGetDataBoundGrid.CellDrawn +=new GridDrawCellEventHandler(GDBG_CellDrawn);
